@@ -1,0 +1,7 @@
+namespace Melteria.UserManagement.Patient;
+
+public enum Gender
+{
+    Male,
+    Female
+}
