@@ -47,6 +47,14 @@ public class ExcelHelperTests : IDisposable
         return new XSSFWorkbook(file);
     }
 
+    private static MemoryStream Saved(XSSFWorkbook workbook)
+    {
+        var stream = new MemoryStream();
+        workbook.Write(stream, true);
+        stream.Position = 0;
+        return stream;
+    }
+
     private static string[] CellTexts(IRow row) => row.Cells.Select(cell => cell.StringCellValue).ToArray();
 
     [Fact]
@@ -111,13 +119,11 @@ public class ExcelHelperTests : IDisposable
         row.CreateCell(5).SetCellFormula("1/0");
         sheet.CreateRow(3).CreateCell(0).SetCellValue("after a gap");
         workbook.GetCreationHelper().CreateFormulaEvaluator().EvaluateAll();
-        var stream = new MemoryStream();
-        workbook.Write(stream, true);
-        stream.Position = 0;
 
-        var parsed = stream.ParseXlsxFile();
+        var parsed = Saved(workbook).ParseXlsxFile();
 
         Assert.Equal(2, parsed.Count);
+        Assert.Equal(names, parsed[0].Keys);
         Assert.Equal("abc", parsed[0]["Text"]);
         Assert.Equal(2.5, parsed[0]["Number"]);
         Assert.Equal(new DateTime(2024, 1, 2), parsed[0]["Date"]);
@@ -126,5 +132,23 @@ public class ExcelHelperTests : IDisposable
         Assert.Equal("#DIV/0!", parsed[0]["Error"]);
         Assert.Equal("after a gap", parsed[1]["Text"]);
         Assert.Equal("", parsed[1]["Number"]);
+    }
+
+    [Fact]
+    public void A_blank_header_column_keeps_its_value_under_an_empty_key()
+    {
+        var workbook = new XSSFWorkbook();
+        var sheet = workbook.CreateSheet("Data");
+        sheet.CreateRow(0).CreateCell(0).SetCellValue("Code");
+        sheet.GetRow(0).CreateCell(2).SetCellValue("Name");
+        var row = sheet.CreateRow(1);
+        row.CreateCell(0).SetCellValue("C1");
+        row.CreateCell(1).SetCellValue("kept");
+        row.CreateCell(2).SetCellValue("N1");
+
+        var parsed = Assert.Single(Saved(workbook).ParseXlsxFile());
+
+        Assert.Equal(new[] { "Code", "", "Name" }, parsed.Keys);
+        Assert.Equal("kept", parsed[""]);
     }
 }

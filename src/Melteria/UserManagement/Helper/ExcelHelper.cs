@@ -155,8 +155,7 @@ public static class ExcelHelper
 
         int dataStartRow = headerRowIndex + 1;
         IRow headerRow = worksheet.GetRow(headerRowIndex);
-        // LastCellNum is one past the last header cell, and the loop below runs up to it
-        // inclusive, so the row gets an extra column whose header is null and becomes "".
+        // LastCellNum is one past the last header cell, so the loop below stops before it.
         int colStart = headerRow.LastCellNum;
 
         int rowEnd = worksheet.LastRowNum;
@@ -175,7 +174,7 @@ public static class ExcelHelper
 
             Dictionary<string, object> parsedRow = new Dictionary<string, object>();
 
-            for (int colIndex = 0; colIndex <= colStart; colIndex++)
+            for (int colIndex = 0; colIndex < colStart; colIndex++)
             {
                 // Hidden columns are still read, and the worksheet is unhidden as a side effect.
                 if (worksheet.IsColumnHidden(colIndex))
