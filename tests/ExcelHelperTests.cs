@@ -23,26 +23,16 @@ public class ExcelHelperTests : IDisposable
         public string Secret { get; set; }
     }
 
-    private readonly IAbpApplicationWithInternalServiceProvider _application =
-        AbpApplicationFactory.Create<UserManagementDomainSharedModule>();
-    private readonly IStringLocalizer _localizer;
     private readonly string _filePath = Path.GetTempFileName();
 
-    public ExcelHelperTests()
-    {
-        _application.Initialize();
-        _localizer = _application.ServiceProvider.GetRequiredService<IStringLocalizer<UserManagementResource>>();
-    }
-
-    public void Dispose()
-    {
-        _application.Dispose();
-        File.Delete(_filePath);
-    }
+    public void Dispose() => File.Delete(_filePath);
 
     private XSSFWorkbook Export(IReadOnlyList<Row> rows, IEnumerable<string> ignoredColumns = null)
     {
-        rows.ExportListToExcel(_localizer, _filePath, ignoredColumns);
+        using var application = AbpApplicationFactory.Create<UserManagementDomainSharedModule>();
+        application.Initialize();
+        var localizer = application.ServiceProvider.GetRequiredService<IStringLocalizer<UserManagementResource>>();
+        rows.ExportListToExcel(localizer, _filePath, ignoredColumns);
         using var file = File.OpenRead(_filePath);
         return new XSSFWorkbook(file);
     }
