@@ -1,5 +1,5 @@
 // Stand-in for Volo.Abp.Localization, which no registry here serves: makes IStringLocalizer<T>
-// resolve through the JSON localizers.
+// resolve through the JSON localizers (Volo.Abp.Core already maps IStringLocalizer<T> onto the factory).
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Volo.Abp.Modularity;
@@ -11,6 +11,5 @@ public class AbpLocalizationModule : AbpModule
     public override void ConfigureServices(ServiceConfigurationContext context)
     {
         context.Services.AddSingleton<IStringLocalizerFactory, JsonStringLocalizerFactory>();
-        context.Services.AddTransient(typeof(IStringLocalizer<>), typeof(StringLocalizer<>));
     }
 }
