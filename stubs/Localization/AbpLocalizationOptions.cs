@@ -25,7 +25,7 @@ public class LocalizationResourceDictionary : Dictionary<Type, LocalizationResou
 {
     public LocalizationResource Add<TResource>(string defaultCultureName)
     {
-        var resource = new LocalizationResource(typeof(TResource), defaultCultureName);
+        var resource = new LocalizationResource(defaultCultureName);
         Add(typeof(TResource), resource);
         return resource;
     }
@@ -33,14 +33,12 @@ public class LocalizationResourceDictionary : Dictionary<Type, LocalizationResou
 
 public class LocalizationResource
 {
-    public Type ResourceType { get; }
     public string DefaultCultureName { get; }
     public List<Type> BaseResourceTypes { get; } = new();
     public List<string> VirtualJsonPaths { get; } = new();
 
-    public LocalizationResource(Type resourceType, string defaultCultureName)
+    public LocalizationResource(string defaultCultureName)
     {
-        ResourceType = resourceType;
         DefaultCultureName = defaultCultureName;
     }
 
