@@ -15,8 +15,6 @@ public static class ExcelHelper
 {
     public static void ExportListToExcel<T>(this IReadOnlyList<T> data, IStringLocalizer localizer, string filePath, IEnumerable<string> ignoredColumns = null)
     {
-        // This stream is not written to; the workbook goes straight to the file stream.
-        using var memoryStream = new MemoryStream();
         ignoredColumns = ignoredColumns ?? Enumerable.Empty<string>();
 
         // Column order follows reflection order of T's public properties, minus any ignored names.
@@ -35,7 +33,7 @@ public static class ExcelHelper
             // workbook with no sheets.
             if (totalSheets == 0)
             {
-                ISheet sheet = xlsxPackage.CreateSheet($"Sheet {1}");
+                ISheet sheet = xlsxPackage.CreateSheet("Sheet 1");
                 CreateHeaderRow(properties, localizer, sheet);
             }
 
