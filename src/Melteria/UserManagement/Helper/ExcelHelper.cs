@@ -27,28 +27,28 @@ public static class ExcelHelper
 
         using (var fileStream = new FileStream(filePath, FileMode.Create))
         {
-            using var xlsxPackage = new XSSFWorkbook();
+            using var workbook = new XSSFWorkbook();
 
             // An empty list still produces one sheet with just headers, so the file is never a
             // workbook with no sheets.
             if (totalSheets == 0)
             {
-                ISheet sheet = xlsxPackage.CreateSheet("Sheet 1");
+                ISheet sheet = workbook.CreateSheet("Sheet 1");
                 CreateHeaderRow(properties, localizer, sheet);
             }
 
             for (int sheetIndex = 0; sheetIndex < totalSheets; sheetIndex++)
             {
-                ISheet sheet1 = xlsxPackage.CreateSheet($"Sheet {sheetIndex + 1}");
-                CreateHeaderRow(properties, localizer, sheet1);
+                ISheet sheet = workbook.CreateSheet($"Sheet {sheetIndex + 1}");
+                CreateHeaderRow(properties, localizer, sheet);
 
                 int dataStart = sheetIndex * chunkSize;
                 int dataEnd = Math.Min(dataStart + chunkSize, data.Count);
 
-                CreateDataRows(data, properties, dataStart, dataEnd, sheet1, chunkSize);
+                CreateDataRows(data, properties, dataStart, dataEnd, sheet, chunkSize);
             }
 
-            xlsxPackage.Write(fileStream, false);
+            workbook.Write(fileStream, false);
         }
     }
 
@@ -102,12 +102,12 @@ public static class ExcelHelper
     }
 
     internal static void CreateDataCells<T>(IReadOnlyList<T> data, PropertyInfo[] properties,
-        int rowIndex, IRow row)
+        int dataIndex, IRow row)
     {
         for (int colIndex = 0; colIndex < properties.Length; colIndex++)
         {
             var cell = row.CreateCell(colIndex);
-            var value = properties[colIndex].GetValue(data[rowIndex]);
+            var value = properties[colIndex].GetValue(data[dataIndex]);
             // Collections are flattened to a comma-joined string; strings are not caught here
             // because string is not IEnumerable<object>.
             string cellValue = value is IEnumerable<object> enumerable
@@ -117,9 +117,9 @@ public static class ExcelHelper
         }
     }
 
-    private static void CreateHeaderRow(PropertyInfo[] properties, IStringLocalizer localizer, ISheet sheet1)
+    private static void CreateHeaderRow(PropertyInfo[] properties, IStringLocalizer localizer, ISheet sheet)
     {
-        IRow headerRow = sheet1.CreateRow(0);
+        IRow headerRow = sheet.CreateRow(0);
         for (int colIndex = 0; colIndex < properties.Length; colIndex++)
         {
             var headerCell = headerRow.CreateCell(colIndex);
@@ -128,13 +128,13 @@ public static class ExcelHelper
         }
     }
 
-    private static void CreateDataRows<T>(IReadOnlyList<T> data, PropertyInfo[] properties, int start, int end, ISheet sheet1, int chunkSize)
+    private static void CreateDataRows<T>(IReadOnlyList<T> data, PropertyInfo[] properties, int start, int end, ISheet sheet, int chunkSize)
     {
         for (int dataIndex = start; dataIndex < end; dataIndex++)
         {
             // Row index restarts per sheet; the +1 leaves row 0 for the header, e.g. item 50000
             // lands on row 1 of sheet 2.
-            var row = sheet1.CreateRow((dataIndex % chunkSize) + 1);
+            var row = sheet.CreateRow((dataIndex % chunkSize) + 1);
             CreateDataCells(data, properties, dataIndex, row);
         }
     }
@@ -146,15 +146,15 @@ public static class ExcelHelper
 
     public static List<Dictionary<string, object>> ParseXlsxFile(this Stream fileStream)
     {
-        XSSFWorkbook xlsxPackage = new XSSFWorkbook(fileStream);
-        ISheet worksheet = xlsxPackage.GetSheetAt(0);
+        XSSFWorkbook workbook = new XSSFWorkbook(fileStream);
+        ISheet worksheet = workbook.GetSheetAt(0);
 
         int headerRowIndex = 0;
 
         int dataStartRow = headerRowIndex + 1;
         IRow headerRow = worksheet.GetRow(headerRowIndex);
         // LastCellNum is one past the last header cell, so the loop below stops before it.
-        int colStart = headerRow.LastCellNum;
+        int colEnd = headerRow.LastCellNum;
 
         int rowEnd = worksheet.LastRowNum;
         List<Dictionary<string, object>> parsedData = new List<Dictionary<string, object>>();
@@ -172,7 +172,7 @@ public static class ExcelHelper
 
             Dictionary<string, object> parsedRow = new Dictionary<string, object>();
 
-            for (int colIndex = 0; colIndex < colStart; colIndex++)
+            for (int colIndex = 0; colIndex < colEnd; colIndex++)
             {
                 // Hidden columns are still read, and the worksheet is unhidden as a side effect.
                 if (worksheet.IsColumnHidden(colIndex))
@@ -181,7 +181,7 @@ public static class ExcelHelper
                 ICell cell = row.GetCell(colIndex);
 
                 // Empty or unsupported cells become "" rather than null.
-                var value = GetCellValue(cell, xlsxPackage) ?? "";
+                var value = GetCellValue(cell, workbook) ?? "";
 
                 // Blank or duplicate headers share one key, so later columns overwrite earlier
                 // values in the row.
